@@ -39,8 +39,9 @@ public class MainMenuManager : MonoBehaviour {
       background = Resources.Load("MainMenuBG_iPad") as Texture2D;
     }
 
-    displayEULA = false;
+    displayEULA = PlayerPrefs.GetInt("EULA", 0) != 1;
     if (!displayEULA && !Social.localUser.authenticated) {
+      Social.localUser.Authenticate(GameCenterAuthenticationCallback);
     }
   }
 
