@@ -94,10 +94,7 @@ Console.WriteLine("\n== Package, two players: DeActivate on the second's copy: {
 Step(5);
 theirs.DeActivateRemote(new PhotonMessageInfo(second));
 Console.WriteLine("5 s later, and a call of its own: {0}; {1}", State(theirs), State(mine));
-foreach (Package copy in new[] { mine, theirs }) {
-  copy.photonView.instantiationData = new object[] { true };
-  copy.gameObject.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(first));
-}
+InstantiateOnceUsable(mine, theirs);
 theirs.DeActivate(false);
 Console.WriteLine("OnPhotonInstantiate [true]: once-usable {0}, tilted {1} degrees about x; used on the second's copy alone: {2}; {3}",
   theirs.IsOnlyOnceUsable, theirs.transform.eulerAngles.x, State(theirs), State(mine));

@@ -30,6 +30,14 @@ public static class Scenes {
     return package;
   }
 
+  // What Photon does on each client once a package is instantiated with data [true].
+  public static void InstantiateOnceUsable(params Package[] copies) {
+    foreach (Package copy in copies) {
+      copy.photonView.instantiationData = new object[] { true };
+      copy.gameObject.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(copy.photonView.owner));
+    }
+  }
+
   public static string State(Package p) {
     return p == null ? "destroyed" : p.IsActive + ", logo " + p.GetComponentInChildren<MeshRenderer>().enabled + ", collider " + p.GetComponent<Collider>().enabled;
   }

@@ -142,10 +142,7 @@ public class PackageTests {
     Step(5);
     theirs.DeActivateRemote(new PhotonMessageInfo(second));
     Assert.Equal(On + On, State(mine) + State(theirs));
-    foreach (Package copy in new[] { mine, theirs }) {
-      copy.photonView.instantiationData = new object[] { true };
-      copy.gameObject.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(first));
-    }
+    InstantiateOnceUsable(mine, theirs);
     Assert.Equal(270, theirs.transform.eulerAngles.x);
     theirs.DeActivate(false);
     Assert.Equal(On, State(theirs));
