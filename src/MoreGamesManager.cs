@@ -103,7 +103,7 @@ public class MoreGamesManager : MonoBehaviour {
     float firstX = Screen.width - getButton.width * 1f;
     if (Screen.width == 1136) firstX = 950;
     foreach (KeyValuePair<string, Texture2D> pair in idsAndPictures) {
-      GUILayout.Space(pair.Value.height * Helper.Scale);
+      GUILayout.Space(pair.Value.height);
 
       GUILayout.BeginArea(new Rect(0, yDistance, pair.Value.width * 1.2f, pair.Value.height * 1.2f), pair.Value);
         GUILayout.BeginArea(new Rect(firstX, pair.Value.height * 0.4f, getButton.width, getButton.height));
