@@ -32,7 +32,7 @@ public class Package : Photon.MonoBehaviour {
   // Use this for initialization
   void Start() {
     IsActive = true;
-    logoRenderer = GetComponentInChildren<MeshRenderer>() as Renderer;
+    logoRenderer = GetComponentInChildren<MeshRenderer>();
   }
 
   [RPC]
