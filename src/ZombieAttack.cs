@@ -32,9 +32,7 @@ public class ZombieAttack : RAINAction
                 // The timer resets only when a target exists, so an idle zombie strikes at once on
                 // detection.
                 lastAttackTime = Time.time;
-                EntityBase ebase = null;
-
-                ebase = target.GetComponent<EntityBase>();
+                EntityBase ebase = target.GetComponent<EntityBase>();
                 if (ebase == null)
                 {
                     ebase = target.GetComponentInChildren<EntityBase>();
