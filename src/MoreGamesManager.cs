@@ -100,7 +100,7 @@ public class MoreGamesManager : MonoBehaviour {
     GUILayout.BeginArea(new Rect(0, 0, header.width, header.height), header);
     GUILayout.EndArea();
 
-    float firstX = Screen.width - getButton.width * 1f;
+    float firstX = Screen.width - getButton.width;
     if (Screen.width == 1136) firstX = 950;
     foreach (KeyValuePair<string, Texture2D> pair in idsAndPictures) {
       GUILayout.Space(pair.Value.height);
